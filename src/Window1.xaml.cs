@@ -433,6 +433,17 @@ namespace DiagramDesigner
             Pos_Num_Error(PImperv_Area);
         }
 
+        private void txtSiteZipcode_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            Pos_Num_Error(PtxtSiteZipcode);
+        }
+
+        private void ConstPermit_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            // A choice of Yes or No can't be wrong, so there is nothing to check; it stays in
+            // the combo box for the code that reads PConstPermit.
+        }
+
         #endregion
 
         #region Closing Event - warn
@@ -581,6 +592,55 @@ namespace DiagramDesigner
         private void txtTSSEMC_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             PerfGoalChange(txtTSSEMC, Window1.TSS_EMC, "mg/l", Changed_TSS_EMC);
+        }
+        #endregion
+
+        #region Results
+        /// <summary>
+        /// Acts only on the tab control's own changes, not on those that bubble up from the combo
+        /// box and grids inside the tabs. The schematic is taken as its tab is left, while it still
+        /// has a size; the Results text is written anew each time its tab is selected.
+        /// </summary>
+        private void tabControl1_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != tcMain)
+            {
+                return;
+            }
+
+            if (e.RemovedItems.Contains(tabSchematic))
+            {
+                BMPSchematic.Source = CaptureScreen(MyDesigner, 96, 96);
+            }
+
+            if (tabResults.IsSelected)
+            {
+                ProjDescRichTxt.Document = ResultsText(
+                    "Project name: " + PtxtPName.Text,
+                    "User name / company name: " + PtxtUserName.Text,
+                    "Date: " + PtxtDate.Text,
+                    "Project description: " + Ptxtdiscription.Text);
+                SummaryInfoTxt.Document = ResultsText(
+                    "Impervious area not routed: " + ImperNotRouted.Text + " acres",
+                    "Pervious area not routed: " + PervNotRouted.Text + " acres",
+                    "Performance goal requirement: " + PerformanceGoalRequirement.Text + " ft3",
+                    "Performance goal reduction achieved (volume reduction): " + PerformanceGoalReductionAchieved.Text + " ft3",
+                    "Percent TP reduction achieved: " + txtPerTPRed.Text + " %",
+                    "Percent TSS reduction achieved: " + txtPerTSSRed.Text + " %");
+            }
+        }
+
+        /// <summary>
+        /// A new document with one paragraph per line.
+        /// </summary>
+        private static FlowDocument ResultsText(params string[] lines)
+        {
+            FlowDocument document = new FlowDocument();
+            foreach (string line in lines)
+            {
+                document.Blocks.Add(new Paragraph(new Run(line)));
+            }
+            return document;
         }
         #endregion
 
