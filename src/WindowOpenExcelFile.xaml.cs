@@ -14,6 +14,8 @@ namespace DiagramDesigner
     /// </summary>
     public partial class WindowOpenExcelFile : System.Windows.Window
     {
+        private const string ProjectFileFilter = "Excel 97-2003 (*.xls)|*.xls|Excel files (*.xlsx)|*.xlsx";
+
         public WindowOpenExcelFile()
         {
             InitializeComponent();
@@ -28,7 +30,7 @@ namespace DiagramDesigner
         private void btnCreate_Click(object sender, RoutedEventArgs e)
         {
             Microsoft.Win32.SaveFileDialog fileDialog = new Microsoft.Win32.SaveFileDialog();
-            fileDialog.Filter = "Excel 97-2003 (*.xls)|*.xls|Excel files (*.xlsx)|*.xlsx";
+            fileDialog.Filter = ProjectFileFilter;
             fileDialog.Title = "Please select where new MIDS Calculator Project should be saved.";
             fileDialog.ShowDialog();
             string strNewMIDSCalcExcelFile = fileDialog.FileName;
@@ -43,28 +45,46 @@ namespace DiagramDesigner
                 // finish before Open so Excel works on the user's copy, not the bundled template.
                 File.Copy(AppDomain.CurrentDomain.BaseDirectory + @"\MIDSCalculatorFile\BetaMIDS ver9 03-21-2013_unhidden_10BMPs.xls", strNewMIDSCalcExcelFile, true);
                 
-
-                Microsoft.Office.Interop.Excel.Application excelapp = new Microsoft.Office.Interop.Excel.Application();
-                var workbooks = excelapp.Workbooks;
-                // ReadOnly is false so edits can be saved into the new project file.
-                Workbook workbook = workbooks.Open(strNewMIDSCalcExcelFile, 0, false, 5, "", "", false, XlPlatform.xlWindows, "", true, false, 0, true);
-
-                Sheets excelSheets = workbook.Worksheets;
-
-                // The application is not quit here. It stays running so the rest of the tool can
-                // use this workbook through these shared references.
-                GlobalVariables.MIDexcelApp = excelapp;
-                GlobalVariables.MIDexcelWorkbook = workbook;
-                GlobalVariables.MIDexcelSheets = excelSheets;
-                BMPPropertiesApp.GlobalVariables.MIDexcelSheets = excelSheets;
-
-                this.Close();    
+                openProject(strNewMIDSCalcExcelFile);
             }
         }
 
         private void btnOpen_Click(object sender, RoutedEventArgs e)
         {
+            Microsoft.Win32.OpenFileDialog fileDialog = new Microsoft.Win32.OpenFileDialog();
+            fileDialog.Filter = ProjectFileFilter;
+            fileDialog.Title = "Please select the MIDS Calculator Project to open.";
 
+            // On Cancel nothing is set and the chooser stays open. The project is opened where it
+            // is; nothing is copied.
+            if (fileDialog.ShowDialog() == true)
+            {
+                BMPPropertiesApp.GlobalVariables.strExcelMIDSPath = fileDialog.FileName;
+                openProject(fileDialog.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Opens the project workbook in Excel for both Create and Open, keeps the shared
+        /// references to it and closes the chooser.
+        /// </summary>
+        private void openProject(string strMIDSCalcExcelFile)
+        {
+            Microsoft.Office.Interop.Excel.Application excelapp = new Microsoft.Office.Interop.Excel.Application();
+            var workbooks = excelapp.Workbooks;
+            // ReadOnly is false so edits can be saved into the project file.
+            Workbook workbook = workbooks.Open(strMIDSCalcExcelFile, 0, false, 5, "", "", false, XlPlatform.xlWindows, "", true, false, 0, true);
+
+            Sheets excelSheets = workbook.Worksheets;
+
+            // The application is not quit here. It stays running so the rest of the tool can
+            // use this workbook through these shared references.
+            GlobalVariables.MIDexcelApp = excelapp;
+            GlobalVariables.MIDexcelWorkbook = workbook;
+            GlobalVariables.MIDexcelSheets = excelSheets;
+            BMPPropertiesApp.GlobalVariables.MIDexcelSheets = excelSheets;
+
+            this.Close();
         }
 
         private void checkFirstWorkSheet()
