@@ -272,6 +272,11 @@ namespace DiagramDesigner
                 gflowDocumentResultsPrint.PagePadding = pagePadding;
             }
         }
+
+        private void Print_Click(object sender, RoutedEventArgs e)
+        {
+            PrintSummary();
+        }
         #endregion
 
         /// <summary>
