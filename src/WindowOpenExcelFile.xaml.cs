@@ -30,7 +30,8 @@ namespace DiagramDesigner
         private void btnCreate_Click(object sender, RoutedEventArgs e)
         {
             Microsoft.Win32.SaveFileDialog fileDialog = new Microsoft.Win32.SaveFileDialog();
-            fileDialog.Filter = ProjectFileFilter;
+            // The template is an Excel 97-2003 workbook, so a new project is saved only as .xls.
+            fileDialog.Filter = "Excel 97-2003 (*.xls)|*.xls";
             fileDialog.Title = "Please select where new MIDS Calculator Project should be saved.";
             fileDialog.ShowDialog();
             string strNewMIDSCalcExcelFile = fileDialog.FileName;
@@ -73,7 +74,17 @@ namespace DiagramDesigner
             Microsoft.Office.Interop.Excel.Application excelapp = new Microsoft.Office.Interop.Excel.Application();
             var workbooks = excelapp.Workbooks;
             // ReadOnly is false so edits can be saved into the project file.
-            Workbook workbook = workbooks.Open(strMIDSCalcExcelFile, 0, false, 5, "", "", false, XlPlatform.xlWindows, "", true, false, 0, true);
+            Workbook workbook;
+            try
+            {
+                workbook = workbooks.Open(strMIDSCalcExcelFile, 0, false, 5, "", "", false, XlPlatform.xlWindows, "", true, false, 0, true);
+            }
+            catch
+            {
+                // Quit the Excel started above so no hidden instance is left running.
+                excelapp.Quit();
+                throw;
+            }
 
             Sheets excelSheets = workbook.Worksheets;
 
