@@ -14,8 +14,6 @@ namespace DiagramDesigner
     /// </summary>
     public partial class WindowOpenExcelFile : System.Windows.Window
     {
-        private const string ProjectFileFilter = "Excel 97-2003 (*.xls)|*.xls|Excel files (*.xlsx)|*.xlsx";
-
         public WindowOpenExcelFile()
         {
             InitializeComponent();
@@ -53,7 +51,7 @@ namespace DiagramDesigner
         private void btnOpen_Click(object sender, RoutedEventArgs e)
         {
             Microsoft.Win32.OpenFileDialog fileDialog = new Microsoft.Win32.OpenFileDialog();
-            fileDialog.Filter = ProjectFileFilter;
+            fileDialog.Filter = "Excel 97-2003 (*.xls)|*.xls|Excel files (*.xlsx)|*.xlsx";
             fileDialog.Title = "Please select the MIDS Calculator Project to open.";
 
             // On Cancel nothing is set and the chooser stays open. The project is opened where it
@@ -73,10 +71,10 @@ namespace DiagramDesigner
         {
             Microsoft.Office.Interop.Excel.Application excelapp = new Microsoft.Office.Interop.Excel.Application();
             var workbooks = excelapp.Workbooks;
-            // ReadOnly is false so edits can be saved into the project file.
             Workbook workbook;
             try
             {
+                // ReadOnly is false so edits can be saved into the project file.
                 workbook = workbooks.Open(strMIDSCalcExcelFile, 0, false, 5, "", "", false, XlPlatform.xlWindows, "", true, false, 0, true);
             }
             catch
