@@ -12,9 +12,6 @@ using BMPPropertiesApp;
 
 namespace DiagramDesigner
 {
-    #region Window1.xaml.cs
-
-    
     /// <summary>
     /// Interaction logic for Window1.xaml.
     /// </summary>
@@ -649,7 +646,7 @@ namespace DiagramDesigner
         }
         #endregion
 
-        #region Prinitng
+        #region Printing
         /// <summary>
         /// Returns null when target is null. Bitmap pixel size is the bounds in 96-dpi units scaled
         /// by the requested dpi; for example, a 480-wide visual at dpiX 192 gives 960 pixels.
@@ -680,7 +677,4 @@ namespace DiagramDesigner
         }
         #endregion
     }
-
-
-    #endregion
 }
