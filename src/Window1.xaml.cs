@@ -347,7 +347,7 @@ namespace DiagramDesigner
         /// </summary>
         private void Pos_Num_Error(System.Windows.Controls.TextBox reftextbox)
         {
-            string cmptxt = reftextbox.Text.ToString();
+            string cmptxt = reftextbox.Text;
             float refFloatValue;
             bool IsNum = float.TryParse(cmptxt, out refFloatValue);
 
@@ -535,7 +535,7 @@ namespace DiagramDesigner
         /// </summary>
         private void PerfGoalChange(System.Windows.Controls.TextBox reftextbox, string defaultval, string defaultunits, System.Windows.Controls.Label reflabel)
         {
-            string cmptxt = reftextbox.Text.ToString();
+            string cmptxt = reftextbox.Text;
             float refFloatValue;
             bool IsNum = float.TryParse(cmptxt, out refFloatValue);
 
@@ -588,12 +588,12 @@ namespace DiagramDesigner
 
         private void txtPhosphorusEMC_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            PerfGoalChange(txtPhosphorusEMC, Window1.TP_EMC, "mg/l", Changed_TP_EMC);
+            PerfGoalChange(txtPhosphorusEMC, TP_EMC, "mg/l", Changed_TP_EMC);
         }
 
         private void txtTSSEMC_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            PerfGoalChange(txtTSSEMC, Window1.TSS_EMC, "mg/l", Changed_TSS_EMC);
+            PerfGoalChange(txtTSSEMC, TSS_EMC, "mg/l", Changed_TSS_EMC);
         }
         #endregion
 
